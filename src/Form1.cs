@@ -664,6 +664,7 @@ namespace 文件对比
         {
             this.显示界面ToolStripMenuItem.Text = "隐藏界面";
             base.Show();
+            base.WindowState = FormWindowState.Normal;
         }
 
         /// <summary>
@@ -682,11 +683,11 @@ namespace 文件对比
                 }
                 else
                 {
-                    // The log name is built from the date and the slot's hour, minute and second
-                    // as unpadded integers. For example, slot "9:05:00" gives a name ending
-                    // "-9-5-0_Log.txt".
+                    // The log name is built from the date, with its '/' separators replaced by '-',
+                    // and the slot's hour, minute and second as unpadded integers. For example,
+                    // slot "9:05:00" gives a name ending "-9-5-0_Log.txt".
                     string path = string.Concat(new object[] { 
-                        Application.StartupPath, @"\Sys_Log\", DateTime.Now.ToShortDateString(), "-", DateTime.Parse(s_BackTime).Hour, "-", DateTime.Parse(s_BackTime).Minute, "-", DateTime.Parse(s_BackTime).Second, "_Log.txt"
+                        Application.StartupPath, @"\Sys_Log\", DateTime.Now.ToShortDateString().Replace("/", "-"), "-", DateTime.Parse(s_BackTime).Hour, "-", DateTime.Parse(s_BackTime).Minute, "-", DateTime.Parse(s_BackTime).Second, "_Log.txt"
                      });
                     // Append mode lets every missing file of one run go into the same log file.
                     StreamWriter writer = new StreamWriter(path, true, Encoding.GetEncoding("GB2312"));
@@ -885,6 +886,7 @@ namespace 文件对比
             if (this.显示界面ToolStripMenuItem.Text == "显示界面")
             {
                 base.Show();
+                base.WindowState = FormWindowState.Normal;
                 this.显示界面ToolStripMenuItem.Text = "隐藏界面";
             }
             else
