@@ -23,7 +23,7 @@ namespace 文件对比
         /// </summary>
         public string IniReadValue(string Section, string Key)
         {
-            List<string> lines = new List<string>(File.ReadAllLines(this.strIniPath, Encoding.GetEncoding("GB2312")));
+            string[] lines = File.ReadAllLines(this.strIniPath, Encoding.GetEncoding("GB2312"));
             int end;
             int index = this.FindKey(lines, Section, Key, out end);
             if (index == -1)
@@ -62,7 +62,7 @@ namespace 文件对比
         /// Returns the line of the key in the section, or -1. end is the line after the section's
         /// last non-blank line, or -1 when there is no such section. Names match ignoring case.
         /// </summary>
-        private int FindKey(List<string> lines, string Section, string Key, out int end)
+        private int FindKey(IList<string> lines, string Section, string Key, out int end)
         {
             end = -1;
             for (int i = 0; i < lines.Count; i++)
