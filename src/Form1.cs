@@ -26,6 +26,11 @@ namespace 文件对比
         private DateTimePicker dateTimePicker1;
         private FolderBrowserDialog folderBrowserDialog1;
         /// <summary>
+        /// When timer1 last ticked, or when backup was started; a slot that falls after it fires
+        /// at the next tick.
+        /// </summary>
+        private DateTime lastTick;
+        /// <summary>
         /// Both tray icons are loaded from the Images folder beside the executable when the form is
         /// constructed, so a missing icon file makes construction throw.
         /// </summary>
@@ -102,6 +107,7 @@ namespace 文件对比
                 this.notifyIcon1.Text = "定时备份运行中...";
                 this.notifyIcon1.Visible = true;
                 this.显示界面ToolStripMenuItem.Text = "显示界面";
+                this.lastTick = DateTime.Now;
                 this.timer1.Enabled = true;
                 // Editing controls are locked while timer1 runs, so the lists it reads stay fixed.
                 // button5 is the only way back.
@@ -329,7 +335,7 @@ namespace 文件对比
         }
 
         /// <summary>
-        /// Times are stored in the ToLongTimeString form that timer1_Tick compares against.
+        /// Times are stored in the ToLongTimeString form that timer1_Tick parses.
         /// </summary>
         private void btnTimeOk_Click(object sender, EventArgs e)
         {
@@ -670,31 +676,38 @@ namespace 文件对比
         /// <summary>
         /// Copies every listed file into the backup folder under its bare file name and overwrites
         /// any existing copy. Two sources with the same file name end in one target, and the later
-        /// list entry wins.
+        /// list entry wins. A file that is missing or cannot be copied gets a log line with the
+        /// reason, and the files after it are still copied.
         /// </summary>
         private void OperateBackup(string s_BackTime)
         {
             for (int i = 0; i < this.lsboxFile.Items.Count; i++)
             {
+                string reason = "该文件不存在";
                 if (File.Exists(this.lsboxFile.Items[i].ToString()))
                 {
-                    string destFileName = this.txtFilePath.Text + @"\" + Path.GetFileName(this.lsboxFile.Items[i].ToString());
-                    File.Copy(this.lsboxFile.Items[i].ToString(), destFileName, true);
+                    try
+                    {
+                        string destFileName = this.txtFilePath.Text + @"\" + Path.GetFileName(this.lsboxFile.Items[i].ToString());
+                        File.Copy(this.lsboxFile.Items[i].ToString(), destFileName, true);
+                        continue;
+                    }
+                    catch (Exception exception)
+                    {
+                        reason = exception.Message;
+                    }
                 }
-                else
-                {
-                    // The log name is built from the date, with its '/' separators replaced by '-',
-                    // and the slot's hour, minute and second as unpadded integers. For example,
-                    // slot "9:05:00" gives a name ending "-9-5-0_Log.txt".
-                    string path = string.Concat(new object[] { 
-                        Application.StartupPath, @"\Sys_Log\", DateTime.Now.ToShortDateString().Replace("/", "-"), "-", DateTime.Parse(s_BackTime).Hour, "-", DateTime.Parse(s_BackTime).Minute, "-", DateTime.Parse(s_BackTime).Second, "_Log.txt"
-                     });
-                    // Append mode lets every missing file of one run go into the same log file.
-                    StreamWriter writer = new StreamWriter(path, true, Encoding.GetEncoding("GB2312"));
-                    writer.WriteLine(this.lsboxFile.Items[i].ToString() + " 该文件备份失败，原因：该文件不存在");
-                    writer.Flush();
-                    writer.Close();
-                }
+                // The log name is built from the date, with its '/' separators replaced by '-',
+                // and the slot's hour, minute and second as unpadded integers. For example,
+                // slot "9:05:00" gives a name ending "-9-5-0_Log.txt".
+                string path = string.Concat(new object[] { 
+                    Application.StartupPath, @"\Sys_Log\", DateTime.Now.ToShortDateString().Replace("/", "-"), "-", DateTime.Parse(s_BackTime).Hour, "-", DateTime.Parse(s_BackTime).Minute, "-", DateTime.Parse(s_BackTime).Second, "_Log.txt"
+                 });
+                // Append mode lets every failed file of one run go into the same log file.
+                StreamWriter writer = new StreamWriter(path, true, Encoding.GetEncoding("GB2312"));
+                writer.WriteLine(this.lsboxFile.Items[i].ToString() + " 该文件备份失败，原因：" + reason);
+                writer.Flush();
+                writer.Close();
             }
         }
 
@@ -775,23 +788,29 @@ namespace 文件对比
         }
 
         /// <summary>
-        /// Runs once a second while backup is active. A slot fires only when the current time,
-        /// formatted by ToLongTimeString, equals the stored text exactly. The stored text comes
-        /// from the same formatting in btnTimeOk_Click, so "14:30:00" matches only during that
-        /// second.
+        /// Runs once a second while backup is active. A slot fires once, at the first tick after
+        /// its time of day has passed since the previous tick, so a late tick that skips over
+        /// "14:30:00" still fires it.
         /// </summary>
         private void timer1_Tick(object sender, EventArgs e)
         {
             // Several identical time entries each trigger their own OperateBackup call in the same
             // tick.
+            DateTime now = DateTime.Now;
             for (int i = 0; i < this.lsBoxTime.Items.Count; i++)
             {
-                DateTime now = DateTime.Now;
-                if (now.ToLongTimeString() == this.lsBoxTime.Items[i].ToString())
+                // The slot's last time at or before now: today, or yesterday if it is still to come.
+                DateTime slot = DateTime.Parse(this.lsBoxTime.Items[i].ToString());
+                if (slot > now)
+                {
+                    slot = slot.AddDays(-1.0);
+                }
+                if (slot > this.lastTick)
                 {
                     this.OperateBackup(this.lsBoxTime.Items[i].ToString());
                 }
             }
+            this.lastTick = now;
         }
 
         /// <summary>

@@ -141,23 +141,40 @@ namespace 文件对比.Tests
             Directory.CreateDirectory(dest);
             File.WriteAllText(Path.Combine(dest, "a.txt"), "旧的");
             ClearLogs();
-            Form1 form = Open(Settings(a + "|" + b + "|" + missing, "00:00:00", dest, "0"));
+            Form1 form = Open(Settings(a + "|" + missing + "|" + b, "00:00:00", dest, "0"));
             Call(form, "button3_Click");
-            // Start at the top of a second, so that the slot and the tick fall in the same second.
-            Thread.Sleep(1000 - DateTime.Now.Millisecond);
-            DateTime now = DateTime.Now;
-            ListBox times = Get<ListBox>(form, "lsBoxTime");
-            times.Items.Clear();
-            times.Items.Add(now.ToLongTimeString());
+            DateTime slot = TickAfterSlot(form);
             Call(form, "timer1_Tick");
-            form.Dispose();
             Check(File.ReadAllText(Path.Combine(dest, "a.txt")) == "甲", "older copy overwritten");
             Check(File.ReadAllText(Path.Combine(dest, "b.txt")) == "乙", "file copied");
             string[] logs = Directory.GetFiles(LogPath);
             Check(logs.Length == 1, "one log written, found " + logs.Length);
-            Check(logs[0].EndsWith("-" + now.Hour + "-" + now.Minute + "-" + now.Second + "_Log.txt"), "log named by the slot");
-            Check(File.ReadAllText(logs[0], Encoding.GetEncoding("GB2312")).Contains(missing + " 该文件备份失败"), "missing file logged");
+            Check(logs[0].EndsWith("-" + slot.Hour + "-" + slot.Minute + "-" + slot.Second + "_Log.txt"), "log named by the slot");
+            string[] lines = File.ReadAllLines(logs[0], Encoding.GetEncoding("GB2312"));
+            Check(lines.Length == 1 && lines[0] == missing + " 该文件备份失败，原因：该文件不存在", "missing file logged once");
+            // With the backup folder gone, every file is logged, the ones after a failed copy too.
             ClearLogs();
+            Directory.Delete(dest, true);
+            TickAfterSlot(form);
+            form.Dispose();
+            lines = File.ReadAllLines(Directory.GetFiles(LogPath)[0], Encoding.GetEncoding("GB2312"));
+            Check(lines.Length == 3 && lines[0].StartsWith(a + " 该文件备份失败") && lines[2].StartsWith(b + " 该文件备份失败"), "failed copies logged");
+            ClearLogs();
+        }
+
+        /// <summary>
+        /// Lists one time, the next whole second, and runs timer1's tick a second after it, as a
+        /// late tick does. Returns the slot.
+        /// </summary>
+        private static DateTime TickAfterSlot(Form1 form)
+        {
+            DateTime slot = DateTime.Now.AddSeconds(1.0);
+            ListBox times = Get<ListBox>(form, "lsBoxTime");
+            times.Items.Clear();
+            times.Items.Add(slot.ToLongTimeString());
+            Thread.Sleep(2000 - DateTime.Now.Millisecond);
+            Call(form, "timer1_Tick");
+            return slot;
         }
 
         private static void StartStop()
