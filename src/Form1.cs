@@ -19,7 +19,7 @@ namespace 文件对比
         private Button button6;
         private Button btnDel;
         private Button btnTimeOk;
-        private Button btnUpdate;
+        private Button btnTimeDel;
         private CheckBox chkBoxBackup;
         private IContainer components;
         private ContextMenuStrip contextMenuStrip1;
@@ -117,7 +117,7 @@ namespace 文件对比
                 this.button2.Enabled = false;
                 this.dateTimePicker1.Enabled = false;
                 this.btnTimeOk.Enabled = false;
-                this.btnUpdate.Enabled = false;
+                this.btnTimeDel.Enabled = false;
                 this.button3.Enabled = false;
                 this.button5.Enabled = true;
                 this.button6.Enabled = false;
@@ -151,10 +151,10 @@ namespace 文件对比
         }
 
         /// <summary>
-        /// Handler of the delete-time button. Removing the last entry stores an empty Time value,
-        /// which ReadIniInfo reads back as an empty list.
+        /// Removing the last time stores an empty Time value, which ReadIniInfo reads back as an
+        /// empty list.
         /// </summary>
-        private void button5_Click(object sender, EventArgs e)
+        private void btnTimeDel_Click(object sender, EventArgs e)
         {
             if (this.lsBoxTime.SelectedIndex != -1)
             {
@@ -183,7 +183,7 @@ namespace 文件对比
             }
         }
 
-        private void button5_Click_1(object sender, EventArgs e)
+        private void button5_Click(object sender, EventArgs e)
         {
             this.button1.Enabled = true;
             this.btnDel.Enabled = true;
@@ -191,7 +191,7 @@ namespace 文件对比
             this.button2.Enabled = true;
             this.dateTimePicker1.Enabled = true;
             this.btnTimeOk.Enabled = true;
-            this.btnUpdate.Enabled = true;
+            this.btnTimeDel.Enabled = true;
             this.button3.Enabled = true;
             this.lsBoxTime.Enabled = true;
             this.button5.Enabled = false;
@@ -455,7 +455,7 @@ namespace 文件对比
             this.openFileDialog1 = new OpenFileDialog();
             this.dateTimePicker1 = new DateTimePicker();
             this.btnTimeOk = new Button();
-            this.btnUpdate = new Button();
+            this.btnTimeDel = new Button();
             this.btnDel = new Button();
             this.lsBoxTime = new ListBox();
             this.timer1 = new Timer(this.components);
@@ -539,13 +539,13 @@ namespace 文件对比
             this.btnTimeOk.Text = "添加时间";
             this.btnTimeOk.UseVisualStyleBackColor = true;
             this.btnTimeOk.Click += new EventHandler(this.btnTimeOk_Click);
-            this.btnUpdate.Location = new Point(0x19f, 0xea);
-            this.btnUpdate.Name = "btnUpdate";
-            this.btnUpdate.Size = new Size(0x4e, 0x17);
-            this.btnUpdate.TabIndex = 10;
-            this.btnUpdate.Text = "删除时间";
-            this.btnUpdate.UseVisualStyleBackColor = true;
-            this.btnUpdate.Click += new EventHandler(this.button5_Click);
+            this.btnTimeDel.Location = new Point(0x19f, 0xea);
+            this.btnTimeDel.Name = "btnTimeDel";
+            this.btnTimeDel.Size = new Size(0x4e, 0x17);
+            this.btnTimeDel.TabIndex = 10;
+            this.btnTimeDel.Text = "删除时间";
+            this.btnTimeDel.UseVisualStyleBackColor = true;
+            this.btnTimeDel.Click += new EventHandler(this.btnTimeDel_Click);
             this.btnDel.Location = new Point(0x194, 0x13);
             this.btnDel.Name = "btnDel";
             this.btnDel.Size = new Size(0x56, 0x17);
@@ -588,7 +588,7 @@ namespace 文件对比
             this.button5.TabIndex = 15;
             this.button5.Text = "系统设置";
             this.button5.UseVisualStyleBackColor = true;
-            this.button5.Click += new EventHandler(this.button5_Click_1);
+            this.button5.Click += new EventHandler(this.button5_Click);
             this.chkBoxBackup.AutoSize = true;
             this.chkBoxBackup.Location = new Point(14, 382);
             this.chkBoxBackup.Name = "chkBoxBackup";
@@ -635,7 +635,7 @@ namespace 文件对比
             base.Controls.Add(this.button6);
             base.Controls.Add(this.lsBoxTime);
             base.Controls.Add(this.chkBoxBackup);
-            base.Controls.Add(this.btnUpdate);
+            base.Controls.Add(this.btnTimeDel);
             base.Controls.Add(this.btnTimeOk);
             base.Controls.Add(this.dateTimePicker1);
             base.Controls.Add(this.button5);

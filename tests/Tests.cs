@@ -114,7 +114,7 @@ namespace 文件对比.Tests
             Call(form, "btnTimeOk_Click");
             Check(IniText().Contains("\nTime=" + first + "|" + second + "\n"), "both times saved");
             Get<ListBox>(form, "lsBoxTime").SelectedIndex = 0;
-            Call(form, "button5_Click");
+            Call(form, "btnTimeDel_Click");
             Check(IniText().Contains("\nTime=" + second + "\n"), "the selected time deleted");
             form.Dispose();
         }
@@ -180,14 +180,14 @@ namespace 文件对比.Tests
         private static void StartStop()
         {
             Form1 form = Open(Settings(NewFile("a.txt", "甲"), "08:00:00", Work, "0"));
-            string[] locked = { "button1", "btnDel", "lsboxFile", "button2", "dateTimePicker1", "btnTimeOk", "btnUpdate", "button3", "button6", "lsBoxTime" };
+            string[] locked = { "button1", "btnDel", "lsboxFile", "button2", "dateTimePicker1", "btnTimeOk", "btnTimeDel", "button3", "button6", "lsBoxTime" };
             Call(form, "button3_Click");
             Check(Get<Timer>(form, "timer1").Enabled && !form.Visible, "timer1 started, window hidden");
             foreach (string name in locked)
             {
                 Check(!Get<Control>(form, name).Enabled, name + " locked");
             }
-            Call(form, "button5_Click_1");
+            Call(form, "button5_Click");
             Check(!Get<Timer>(form, "timer1").Enabled && !Get<Button>(form, "button5").Enabled, "timer1 stopped");
             foreach (string name in locked)
             {
