@@ -293,8 +293,8 @@ namespace 文件对比
             }
             else if (File.Exists(this.strIniPath))
             {
-                ClsOperateIni ini2 = new ClsOperateIni(this.strIniPath);
-                ini2.IniWriteValue("File", "isBackup", "0");
+                ClsOperateIni ini = new ClsOperateIni(this.strIniPath);
+                ini.IniWriteValue("File", "isBackup", "0");
             }
             else
             {
@@ -389,11 +389,10 @@ namespace 文件对比
         private string GetCPUid()
         {
             string str = "";
-            ManagementClass class2 = new ManagementClass("win32_Processor");
-            ManagementObjectCollection instances = class2.GetInstances();
-            foreach (ManagementObject obj2 in instances)
+            ManagementClass processorClass = new ManagementClass("win32_Processor");
+            foreach (ManagementObject processor in processorClass.GetInstances())
             {
-                str = obj2["ProcessorId"].ToString();
+                str = processor["ProcessorId"].ToString();
             }
             return str;
         }
@@ -720,32 +719,32 @@ namespace 文件对比
             if (File.Exists(this.strIniPath))
             {
                 ClsOperateIni ini = new ClsOperateIni(this.strIniPath);
-                string str = ini.IniReadValue("File", "FileName");
-                if (str == "")
+                string strFile = ini.IniReadValue("File", "FileName");
+                if (strFile == "")
                 {
                     this.lsboxFile.Items.Clear();
                 }
                 else
                 {
-                    string[] strArray = str.Split(new char[] { '|' });
+                    string[] strFileArray = strFile.Split(new char[] { '|' });
                     this.lsboxFile.Items.Clear();
-                    for (int j = 0; j < strArray.Length; j++)
+                    for (int i = 0; i < strFileArray.Length; i++)
                     {
-                        this.lsboxFile.Items.Add(strArray[j].ToString());
+                        this.lsboxFile.Items.Add(strFileArray[i]);
                     }
                 }
-                string str3 = ini.IniReadValue("File", "Time");
-                if (str3 == "")
+                string strTime = ini.IniReadValue("File", "Time");
+                if (strTime == "")
                 {
                     this.lsBoxTime.Items.Clear();
                 }
                 else
                 {
-                    string[] strArray2 = str3.Split(new char[] { '|' });
+                    string[] strTimeArray = strTime.Split(new char[] { '|' });
                     this.lsBoxTime.Items.Clear();
-                    for (int k = 0; k < strArray2.Length; k++)
+                    for (int i = 0; i < strTimeArray.Length; i++)
                     {
-                        this.lsBoxTime.Items.Add(strArray2[k].ToString());
+                        this.lsBoxTime.Items.Add(strTimeArray[i]);
                     }
                 }
                 // Assigning the path raises txtFilePath_TextChanged. That writes BackPath back and
