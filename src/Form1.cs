@@ -95,12 +95,11 @@ namespace 文件对比
         }
 
         /// <summary>
-        /// Starts only when files, a backup folder and at least one time are all present. The
-        /// condition is true only when none of the three is empty.
+        /// Starts only when files, a backup folder and at least one time are all present.
         /// </summary>
         private void button3_Click(object sender, EventArgs e)
         {
-            if ((((this.lsboxFile.Items.Count == 0) || (this.txtFilePath.Text == "")) ? false : (this.lsBoxTime.Items.Count != 0)))
+            if ((this.lsboxFile.Items.Count != 0) && (this.txtFilePath.Text != "") && (this.lsBoxTime.Items.Count != 0))
             {
                 base.Hide();
                 this.notifyIcon1.Icon = this.myYesIcon;
@@ -699,9 +698,7 @@ namespace 文件对比
                 // The log name is built from the date, with its '/' separators replaced by '-',
                 // and the slot's hour, minute and second as unpadded integers. For example,
                 // slot "9:05:00" gives a name ending "-9-5-0_Log.txt".
-                string path = string.Concat(new object[] { 
-                    Application.StartupPath, @"\Sys_Log\", DateTime.Now.ToShortDateString().Replace("/", "-"), "-", DateTime.Parse(s_BackTime).Hour, "-", DateTime.Parse(s_BackTime).Minute, "-", DateTime.Parse(s_BackTime).Second, "_Log.txt"
-                 });
+                string path = Application.StartupPath + @"\Sys_Log\" + DateTime.Now.ToShortDateString().Replace("/", "-") + "-" + DateTime.Parse(s_BackTime).Hour + "-" + DateTime.Parse(s_BackTime).Minute + "-" + DateTime.Parse(s_BackTime).Second + "_Log.txt";
                 // Append mode lets every failed file of one run go into the same log file.
                 StreamWriter writer = new StreamWriter(path, true, Encoding.GetEncoding("GB2312"));
                 writer.WriteLine(this.lsboxFile.Items[i].ToString() + " 该文件备份失败，原因：" + reason);
@@ -820,7 +817,7 @@ namespace 文件对比
         private void timer2_Tick(object sender, EventArgs e)
         {
             this.timer2.Enabled = false;
-            if ((((this.lsboxFile.Items.Count == 0) || (this.txtFilePath.Text == "")) || (this.lsBoxTime.Items.Count == 0)))
+            if ((this.lsboxFile.Items.Count == 0) || (this.txtFilePath.Text == "") || (this.lsBoxTime.Items.Count == 0))
             {
                 this.chkBoxBackup.Checked = false;
             }
